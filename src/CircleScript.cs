@@ -68,6 +68,10 @@ public class CircleScript : MonoBehaviour {
 	/// </summary>
 	public IEnumerator EntranceExitTransition (int transitionLerpStart) {
 		finished = false;
+		// Leaving takes the scale the circle is shown at, for the way back in.
+		if (transitionLerpStart == 0) {
+			shownScale = transform.localScale;
+		}
 		float lerpinTime = 0;
 		float startTime = Time.time;
 		float t = 0;

@@ -138,6 +138,8 @@ namespace UnityEngine
             {
                 if (c is Behaviour b && b.enabledState) { b.enabledState = false; Send(b, "OnDisable"); }
                 if (c is MonoBehaviour m) StopCoroutines(m, null);
+                // Leaving the simulation, a 2D body comes back at rest.
+                if (c is Rigidbody2D body) body.velocity = Vector2.zero;
             }
             foreach (Transform child in g.transform.children.ToArray())
                 if (child.gameObject.activeSelf) Deactivate(child.gameObject);
@@ -281,8 +283,8 @@ namespace UnityEngine
         internal static GameObject Clone(GameObject original, Tuple<Vector3, Quaternion> placement)
         {
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
-            List<GameObject> made = new List<GameObject>();
-            GameObject copy = CopyTree(original, null, map, made);
+            GameObject copy = CopyTree(original, null, map);
+            copy.name = original.name + "(Clone)";
             foreach (KeyValuePair<Object, Object> pair in map)
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
             copy.transform.localPosition = placement == null ? original.transform.position : placement.Item1;
@@ -292,7 +294,7 @@ namespace UnityEngine
             return copy;
         }
 
-        static GameObject CopyTree(GameObject from, Transform parent, Dictionary<Object, Object> map, List<GameObject> made)
+        static GameObject CopyTree(GameObject from, Transform parent, Dictionary<Object, Object> map)
         {
             bool wasBuilding = building;
             building = true;
@@ -312,7 +314,7 @@ namespace UnityEngine
                 map[c] = n;
             }
             building = wasBuilding;
-            foreach (Transform child in from.transform.children.ToArray()) CopyTree(child.gameObject, to.transform, map, made);
+            foreach (Transform child in from.transform.children.ToArray()) CopyTree(child.gameObject, to.transform, map);
             return to;
         }
 
