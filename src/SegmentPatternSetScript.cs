@@ -96,10 +96,7 @@ public class SegmentPatternSetScript : MonoBehaviour {
 		while(n < segmentsLength/2){
 			fillAmount*=.5f;
 			segmentScriptRefs[MyMathsScript.nthPlusMthInArray(segmentsLength,hitSegment,n)].IncreaseSegmentFill(fillAmount);
-			// Skips the second side on the last step, so no segment is filled twice.
-			if (n!=(segmentsLength/2)-1){
-				segmentScriptRefs[MyMathsScript.nthPlusMthInArray(segmentsLength,hitSegment,-n)].IncreaseSegmentFill(fillAmount);
-			}
+			segmentScriptRefs[MyMathsScript.nthPlusMthInArray(segmentsLength,hitSegment,-n)].IncreaseSegmentFill(fillAmount);
 			n++;
 			yield return new WaitForSeconds(TimeScript.GetInstance().ballSpawnTime/24.0f);
 		}
