@@ -120,8 +120,11 @@ public static class Commands
         {
             if (!g.activeInHierarchy) continue;
             if (g.GetComponent<Text>() is Text text && text.enabled) output.WriteLine("text " + g.name + ": " + text.text);
+            Image image = g.GetComponent<Image>();
+            string sprite = image != null && image.sprite != null ? " [" + image.sprite.name + "]" : "";
             if (g.GetComponent<Button>() is Button button)
-                output.WriteLine("button " + g.name + (button.enabled && button.interactable ? "" : " (can't be used)"));
+                output.WriteLine("button " + g.name + sprite + (button.enabled && button.interactable ? "" : " (can't be used)"));
+            else if (sprite != "") output.WriteLine("image " + g.name + sprite);
             if (g.GetComponent<Toggle>() is Toggle toggle)
                 output.WriteLine("toggle " + g.name + ": " + (toggle.isOn ? "on" : "off") + (toggle.interactable ? "" : " (can't be used)"));
             if (g.GetComponent<Slider>() is Slider slider) output.WriteLine("slider " + g.name + ": " + Number(slider.value));
@@ -135,6 +138,10 @@ public static class Commands
                     output.WriteLine("  segment " + i + ": colour " + s.colour + ", fill " + Number(fill) + ", at " + Pixel(s.transform.position));
                 }
             }
+            if (g.GetComponent<BackGroundLineManagerScript>() is BackGroundLineManagerScript lines)
+                output.WriteLine("background: " + lines.backgroundPatterns[lines.selection].GetComponent<BackgroundPatternsScript>().patternName);
+            if (g.GetComponent<AudioMixerScript>() is AudioMixerScript mixer)
+                foreach (var value in mixer.MainMixer.values) output.WriteLine("mixer " + value.Key + ": " + Number(value.Value));
             if (g.GetComponent<BallScript>() != null)
                 output.WriteLine("ball: colour " + g.GetComponent<ColourScript>().GetColour() + ", at " + Pixel(g.transform.position));
             if (g.GetComponent<AudioSource>() is AudioSource source && source.isPlaying)

@@ -57,7 +57,7 @@ public static class Scenes
     static Button MakeButton(string name, GameObject parent, params UnityAction[] clicks)
     {
         GameObject g = Ui(name, parent);
-        g.AddComponent<Image>().sprite = Blank(name + "Sprite");
+        g.AddComponent<Image>();
         Button button = g.AddComponent<Button>();
         foreach (UnityAction click in clicks) button.onClick.AddListener(click);
         return button;
@@ -170,7 +170,7 @@ public static class Scenes
         menuCircle.AddComponent<CircleScript>();
         Transitions(menuCircle, Vector3.zero, Vector3.zero);
         Button play = MakeButton("PlaySegment", menuCircle, menu.GameScreen);
-        Button settings = MakeButton("SettingsSegment", menuCircle);
+        Button settings = MakeButton("SettingsSegment", menuCircle, menu.SetSettingsWindowActive);
         Button quit = MakeButton("QuitSegment", menuCircle, menu.SetQuitGameWindowActive);
         Button scores = MakeButton("ScoresSegment", menuCircle);
         menu.Circle = menuCircle;
@@ -201,7 +201,6 @@ public static class Scenes
         }
         menu.increaseLevelButton = pattern.increaseLevelButton = increase.gameObject;
         menu.decreaseLevelButton = pattern.decreaseLevelButton = decrease.gameObject;
-        menu.MainStartScreenButtons = new[] { play, settings, quit, scores, increase, decrease };
 
         GameObject quitWindow = Ui("QuitGameWindow", startObjects, false);
         Label("QuitGameQuestionText", quitWindow, "quit the game?");
@@ -215,8 +214,14 @@ public static class Scenes
         menu.GameCompleteWindow = gameCompleteWindow;
 
         GameObject googlePlay = Ui("GooglePlayIntegration", startObjects, false);
-        googlePlay.AddComponent<GooglePlayIntegrationScript>();
+        GooglePlayIntegrationScript service = googlePlay.AddComponent<GooglePlayIntegrationScript>();
         Transitions(googlePlay, new Vector3(0, -1100, 0), new Vector3(0, -800, 0));
+        MakeButton("AchievementsButton", googlePlay, service.AchievementsButton);
+        MakeButton("LeaderboardsButton", googlePlay, service.LeaderboardsButton);
+        MakeButton("LevelLeaderboardButton", googlePlay, service.LevelSpecificLeaderboardsButton);
+        MakeButton("GooglePlaySignInButton", googlePlay, service.SignInButton);
+        MakeButton("GooglePlaySignOutButton", googlePlay, service.SignOutButton);
+        scores.onClick.AddListener(service.LeaderboardsButton);
         menu.GooglePlayIntegrationObject = googlePlay;
 
         // ---- the coins, shown on the menu and after a round ----
@@ -258,6 +263,39 @@ public static class Scenes
             lines.backgroundPatterns[i] = p.gameObject;
         }
         menu.backgroundLinesManager = linesManager;
+
+        // ---- the menu's windows ----
+        AudioMixerScript mixer = Obj("AudioMixer").AddComponent<AudioMixerScript>();
+        mixer.MainMixer = new UnityEngine.Audio.AudioMixer { name = "MainMixer" };
+        mixer.defaultMusicVolume = 0;
+        mixer.lowerMusicVolume = -10;
+        Obj("QualitySettings").AddComponent<QualitySettingsScript>();
+        menu.SettingsWindow = SettingsWindow(startObjects, menu, mixer);
+
+        Button help = MakeButton("HelpButton", startObjects, menu.SetControlWindowActive);
+        GameObject helpWindow = Ui("ControlTextWindow", startObjects, false);
+        HelpWindowScript helpScript = helpWindow.AddComponent<HelpWindowScript>();
+        helpScript.AndroidSwipeText = Label("SwipeHelpText", helpWindow, "swipe a ball towards a segment of its colour").gameObject;
+        helpScript.AndroidTapText = Label("TapHelpText", helpWindow, "tap a segment to send the ball to it").gameObject;
+        helpScript.PCClickText = Label("ClickHelpText", helpWindow, "click a segment to send the ball to it", false).gameObject;
+        MakeButton("HelpCloseButton", helpWindow, menu.SetControlWindowActive);
+        menu.ControlTextWindow = helpWindow;
+
+        GameObject unlocksManager = Obj("BackgroundUnlocksManager");
+        unlocksManager.SetActive(false);
+        unlocksManager.AddComponent<BackgroundUnlocksScript>().BackgroundLinesManager = linesManager;
+        unlocksManager.SetActive(true);
+        Button backgrounds = MakeButton("BackgroundsButton", startObjects, menu.StartUnlockPatternsRoutine);
+        BackgroundsButtonScript backgroundsLook = backgrounds.gameObject.AddComponent<BackgroundsButtonScript>();
+        backgroundsLook.normalSprite = Blank("BackgroundsSprite");
+        backgroundsLook.canUnlockSprite = Blank("BackgroundsCanUnlockSprite");
+        backgroundsLook.newBackgroundCost = 100;
+        menu.unlocksWindow = UnlocksWindow(startObjects, menu, linesManager, unlocksManager, money.gameObject);
+        menu.MainStartScreenButtons = new[] { play, settings, quit, scores, increase, decrease, help, backgrounds };
+
+        GameObject textBackground = Ui("HighScoreTextBackground", startObjects);
+        textBackground.AddComponent<Image>();
+        textBackground.AddComponent<TextBackgroundScript>().PartnerText = menu.highScoreText;
 
         // ---- the round ----
         GameControlScript game = gameController.AddComponent<GameControlScript>();
@@ -323,6 +361,72 @@ public static class Scenes
         endings.ContinueButton = endings.ContinueButtonButton.gameObject;
         endings.WatchAdContinueButtonButton = EndingButton("WatchAdContinueButton", mainGameObjects, endings.ShowRewardedAd);
         endings.WatchAdContinueButton = endings.WatchAdContinueButtonButton.gameObject;
+    }
+
+    static GameObject SettingsWindow(GameObject parent, StartScreenMenuScript menu, AudioMixerScript mixer)
+    {
+        GameObject window = Ui("SettingsWindow", parent, false);
+        GameObject panel = Ui("SettingsPanel", window);
+        SettingsWindowScript settings = panel.AddComponent<SettingsWindowScript>();
+        settings.SettingsGameObjects = panel;
+        settings.AudioMixerScriptRef = mixer;
+        settings.swipeControlText = "swipe";
+        settings.tapControlText = "tap";
+        settings.lowQualitySettingText = "low quality";
+        settings.highQualitySettingText = "high quality";
+        settings.signInText = "sign in";
+        settings.signOutText = "sign out";
+        MakeButton("ControlTypeButton", panel, settings.ChangeCurrentControlType);
+        settings.ControlTypeIndicator = Label("ControlTypeText", panel, "");
+        settings.SoundOnIndicator = Ui("SoundToggle", panel).AddComponent<Toggle>();
+        settings.SoundOnIndicator.isOn = true;
+        settings.SoundOnIndicator.onValueChanged.AddListener(settings.ChangeSoundOnOff);
+        settings.MusicOnIndicator = Ui("MusicToggle", panel).AddComponent<Toggle>();
+        settings.MusicOnIndicator.isOn = true;
+        settings.MusicOnIndicator.onValueChanged.AddListener(settings.ChangeMusicOnOff);
+        MakeButton("QualityButton", panel, settings.QualitySettingButton);
+        settings.QualitySettingIndicator = Label("QualityText", panel, "");
+        MakeButton("SignInOutButton", panel, settings.SignInOutButton);
+        settings.SignInTypeIndicator = Label("SignInOutText", panel, "");
+        MakeButton("CreditsButton", panel, settings.ChangeToCreditsWindow);
+        MakeButton("SettingsCloseButton", panel, menu.SetSettingsWindowActive);
+
+        settings.CreditsGameObjects = Ui("CreditsWindow", window, false);
+        Label("CreditsText", settings.CreditsGameObjects, "made with the ring of colours");
+        MakeButton("CreditsBackButton", settings.CreditsGameObjects, settings.ChangeToCreditsWindow);
+
+        settings.QualitySettingGameObjects = Ui("QualityWindow", window, false);
+        Slider slider = Ui("QualitySlider", settings.QualitySettingGameObjects).AddComponent<Slider>();
+        slider.maxValue = 5;
+        slider.wholeNumbers = true;
+        slider.onValueChanged.AddListener(settings.ChangeCurrentQualitySettingSlider);
+        MakeButton("QualityBackButton", settings.QualitySettingGameObjects, settings.ChangeToQualitySettingWindow);
+        return window;
+    }
+
+    static GameObject UnlocksWindow(GameObject parent, StartScreenMenuScript menu, GameObject linesManager, GameObject unlocksManager, GameObject money)
+    {
+        GameObject window = Ui("UnlocksWindow", parent, false);
+        UnlocksWindowScript unlocks = window.AddComponent<UnlocksWindowScript>();
+        unlocks.BackgroundLineManager = linesManager;
+        unlocks.BackgroundUnlocksManager = unlocksManager;
+        unlocks.StartScreenMenuController = menu.gameObject;
+        unlocks.MoneyManager = money;
+        unlocks.unlockRoutineLength = 1;
+        unlocks.PatternSelectionText = Label("PatternSelectionText", window, "").gameObject;
+        unlocks.LockIcon = Ui("LockIcon", window, false);
+        unlocks.LockIcon.AddComponent<Image>().sprite = Blank("LockSprite");
+        MakeButton("PreviousPatternButton", window, () => unlocks.ChangeSelection(-1));
+        MakeButton("NextPatternButton", window, () => unlocks.ChangeSelection(1));
+        unlocks.SelectButton = MakeButton("SelectPatternButton", window, unlocks.SelectionButton).gameObject;
+        unlocks.UnlockNewBackgruondButtonBackground = Ui("UnlockPatternButtonBackground", window);
+        unlocks.UnlockNewBackgruondButtonBackground.AddComponent<Image>();
+        unlocks.UnlockNewBackgroundButton = MakeButton("UnlockPatternButton", window, unlocks.UnlockNewLevel).gameObject;
+        Label("UnlockPatternCostText", unlocks.UnlockNewBackgroundButton, "100 coins");
+        unlocks.UnlockGlow = Ui("UnlockGlow", window, false);
+        unlocks.UnlockGlow.AddComponent<Image>().sprite = Blank("UnlockGlowSprite");
+        MakeButton("UnlocksCloseButton", window, menu.SetUnlocksWindowActive);
+        return window;
     }
 
     static GameObject EndingText(string name, GameObject parent, string text)

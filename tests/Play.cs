@@ -17,6 +17,9 @@ static class Play
         Engine.Reset();
         UnityEngine.Random.InitState(7);
         Quit = false;
+        // The game's statics, as a new program has them.
+        BackgroundUnlocksScript.allBackgroundsUnlocked = false;
+        GameControlScript.transitioning = false;
         foreach ((string key, int value) in prefs) PlayerPrefs.SetInt(key, value);
         Scenes.Start();
     }
