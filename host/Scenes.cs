@@ -36,6 +36,8 @@ public static class Scenes
 
     static GameObject Prefab(string name) => Engine.Prefab(name);
 
+    static AudioManagerScript sound;
+
     static Sprite Blank(string name) => new Sprite { name = name };
 
     static AnimationClip Clip(string name) => new AnimationClip { name = name, length = 0.5f };
@@ -59,6 +61,7 @@ public static class Scenes
         GameObject g = Ui(name, parent);
         g.AddComponent<Image>();
         Button button = g.AddComponent<Button>();
+        button.onClick.AddListener(sound.PlayButtonPressEffect);
         foreach (UnityAction click in clicks) button.onClick.AddListener(click);
         return button;
     }
@@ -140,6 +143,7 @@ public static class Scenes
         segmentBlocker.AddComponent<Animation>();
         segmentBlocker.AddComponent<SegmentBlockerScript>().fadeClip = new AnimationClip { name = "SegmentBlockerFade", length = 1 };
 
+        sound = AudioManager();
         GameObject startObjects = Obj("StartObjects");
         GameObject mainGameObjects = Obj("MainGameObjects", null, false);
         GameObject canvas = Obj("Canvas");
@@ -361,6 +365,98 @@ public static class Scenes
         endings.ContinueButton = endings.ContinueButtonButton.gameObject;
         endings.WatchAdContinueButtonButton = EndingButton("WatchAdContinueButton", mainGameObjects, endings.ShowRewardedAd);
         endings.WatchAdContinueButton = endings.WatchAdContinueButtonButton.gameObject;
+    }
+
+    static AudioClip Sound(string name, float seconds) => AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
+
+    static AudioClip[] Sounds(string name, int count, float seconds)
+    {
+        AudioClip[] clips = new AudioClip[count];
+        for (int i = 0; i < count; i++) clips[i] = Sound(name + i, seconds);
+        return clips;
+    }
+
+    static AudioSource Player(string name, GameObject parent, bool music = false)
+    {
+        GameObject g = Obj(name, parent);
+        AudioSource source = g.AddComponent<AudioSource>();
+        source.loop = music;
+        if (music) g.AddComponent<AudioSourceFaderScript>();
+        return source;
+    }
+
+    // Every source and clip of AudioManagerScript, blank clips named after their field.
+    static AudioManagerScript AudioManager()
+    {
+        GameObject g = Obj("AudioManager");
+        AudioManagerScript a = g.AddComponent<AudioManagerScript>();
+        a.levelMusicVolume = 1;
+        a.spinMusicVolume = a.pulseMusicVolume = a.wobbleMusicVolume = 0.8f;
+        a.mainMenuMusicVolume = 0.8f;
+        a.musicFadeOutDuration = a.musicFadeInDuration = a.gameOverFadeInDuration = 1;
+        a.mainMenuMusicFirstPlayDelay = 5;
+        a.mainMenuMusicMainLoopDelay = 0.5f;
+        a.LevelMusicPlayer = Player("LevelMusicPlayer", g, true);
+        a.LevelMusic = Sounds("LevelMusic", 6, 60);
+        a.SpinMusicPlayer = Player("SpinMusicPlayer", g, true);
+        a.SpinMusic = Sounds("SpinMusic", 6, 60);
+        a.PulseMusicPlayer = Player("PulseMusicPlayer", g, true);
+        a.PulseMusic = Sounds("PulseMusic", 6, 60);
+        a.WobbleMusicPlayer = Player("WobbleMusicPlayer", g, true);
+        a.WobbleMusic = Sounds("WobbleMusic", 6, 60);
+        a.MainMenuMusicPlayer = Player("MainMenuMusicPlayer", g, true);
+        a.MainMenuMusicFirstPlay = Sound("MainMenuMusicFirstPlay", 5);
+        a.MainMenuMusicMainLoop = Sound("MainMenuMusicMainLoop", 60);
+        a.GameOverMusicPlayer = Player("GameOverMusicPlayer", g, true);
+        a.GameOverMusic = Sound("GameOverMusic", 60);
+        a.GameOverMusicPlayer.gameObject.AddComponent<Animation>();
+        a.GameOverMusicPlayer.GetComponent<AudioSourceFaderScript>().fadeInAnimation = new AnimationClip { name = "GameOverMusicFadeIn", length = 1 };
+        a.TimeOutSoundEffectsPlayer = Player("TimeOutSoundEffectsPlayer", g);
+        a.TimeOutSoundEffects = Sounds("TimeOutSoundEffects", 2, 1);
+        a.WrongColourEffectsPlayer = Player("WrongColourEffectsPlayer", g);
+        a.WrongColourSoundEffects = Sounds("WrongColourSoundEffects", 2, 1);
+        a.TextEntranceTransitionsAudioPlayer = Player("TextEntranceTransitionsAudioPlayer", g);
+        a.TextEntranceTransitionsSoundEffects = Sounds("TextEntranceTransitionsSoundEffects", 1, 0.5f);
+        a.TextExitTransitionsAudioPlayer = Player("TextExitTransitionsAudioPlayer", g);
+        a.TextExitTransitionsSoundEffects = Sounds("TextExitTransitionsSoundEffects", 1, 0.5f);
+        a.InGameCircleSpinAudioPlayer = Player("InGameCircleSpinAudioPlayer", g);
+        a.InGameCircleSpinSoundEffects = Sounds("InGameCircleSpinSoundEffects", 6, 3);
+        a.LevelSelectEffectsAudioPlayer = Player("LevelSelectEffectsAudioPlayer", g);
+        a.LevelSelectEffects = Sounds("LevelSelectEffects", 2, 0.5f);
+        a.NewBackgroundUnlockEffectsAudioPlayer = Player("NewBackgroundUnlockEffectsAudioPlayer", g);
+        a.NewBackgroundUnlockEffect = Sound("NewBackgroundUnlockEffect", 1);
+        a.StartGameEffectsAudioPlayer = Player("StartGameEffectsAudioPlayer", g);
+        a.StartGameEffects = Sounds("StartGameEffects", 2, 1);
+        a.NewHighScoreEffectsAudioPlayer = Player("NewHighScoreEffectsAudioPlayer", g);
+        a.NewHighScoreEffects = Sounds("NewHighScoreEffects", 1, 1);
+        a.BackgroundSelectionEffectsAudioPlayer = Player("BackgroundSelectionEffectsAudioPlayer", g);
+        a.BackgroundSelectionEffects = Sounds("BackgroundSelectionEffects", 2, 0.5f);
+        a.LevelCompleteEffectsPlayer = Player("LevelCompleteEffectsPlayer", g);
+        a.LevelCompleteEffects = Sounds("LevelCompleteEffects", 2, 1);
+        a.StartMainGameEffectsPlayer = Player("StartMainGameEffectsPlayer", g);
+        a.StartMainGameEffects = Sounds("StartMainGameEffects", 2, 1);
+        a.MainMenuOpenCloseEffectsPlayer = Player("MainMenuOpenCloseEffectsPlayer", g);
+        a.OpenMenuEffect = Sound("OpenMenuEffect", 0.5f);
+        a.CloseMenuEffect = Sound("CloseMenuEffect", 0.5f);
+        a.HitSoundEffectsPlayer = Player("HitSoundEffectsPlayer", g);
+        a.HitSoundEffect = Sound("HitSoundEffect", 0.5f);
+        a.BallLaunchEffectsPlayer = Player("BallLaunchEffectsPlayer", g);
+        a.BallLaunchEffect = Sound("BallLaunchEffect", 0.5f);
+        a.RingShrinkAudioPlayer = Player("RingShrinkAudioPlayer", g);
+        a.RingShrinkSoundEffect = Sound("RingShrinkSoundEffect", 1.5f);
+        a.SegmentsEmptyEffectAudioPlayer = Player("SegmentsEmptyEffectAudioPlayer", g);
+        a.SegmentsEmptyEffect = Sound("SegmentsEmptyEffect", 1);
+        a.CoinEffectsAudioPlayer = Player("CoinEffectsAudioPlayer", g);
+        a.CoinEffect = Sound("CoinEffect", 0.2f);
+        a.ButtonPressEffectsAudioPlayer = Player("ButtonPressEffectsAudioPlayer", g);
+        a.ButtonPressEffect = Sound("ButtonPressEffect", 0.2f);
+        a.playMusic = a.playTimeOutEffects = a.playWrongColourEffects = a.playTextTransitionEffects = true;
+        a.playInGameCircleSoundEffects = a.playLevelSelectEffects = a.playNewBackgroundUnlockEffects = true;
+        a.playStartGameEffects = a.playNewHighScoreEffects = a.playBackgroundSelectionEffects = true;
+        a.playLevelCompleteEffects = a.playStartMainGameEffects = a.playMainMenuOpenCloseEffects = true;
+        a.playHitEffects = a.playBallLaunchEffects = a.playRingShrinkEffects = a.playSegmentEmptyEffect = true;
+        a.playCoinEffects = a.playButtonPressEffect = true;
+        return a;
     }
 
     static GameObject SettingsWindow(GameObject parent, StartScreenMenuScript menu, AudioMixerScript mixer)

@@ -142,13 +142,17 @@ namespace UnityEngine
             new AudioClip { name = name, length = (float)lengthSamples / frequency };
     }
 
+    // A clip plays to its end, or round and round with loop; no sound is made.
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1;
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
+        public bool loop;
+        bool playing;
+        int startFrame;
+        public bool isPlaying => playing && (loop || (Engine.frame - startFrame) * Engine.FrameTime < clip.length);
+        public void Play() { playing = clip != null; startFrame = Engine.frame; }
+        public void Stop() { playing = false; }
     }
 
     public static class AudioListener

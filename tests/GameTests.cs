@@ -191,10 +191,10 @@ public class GameTests
         Assert.Equal(3, TimeScript.GetInstance().DifficultyLevelInt());
         Play.Do("wait 1");
         SegmentPatternSetScript ring = Play.Find("GameCircle").GetComponent<SegmentPatternSetScript>();
-        int firstPattern = ring.currentPatternSelection;
+        System.Collections.Generic.HashSet<int> patterns = new System.Collections.Generic.HashSet<int>();
         Transform camera = Camera.main.transform;
-        Assert.True(Play.Launch(() => camera.position.x != 0, 90));
-        Assert.NotEqual(firstPattern, ring.currentPatternSelection);
+        Assert.True(Play.Launch(() => patterns.Add(ring.currentPatternSelection) && false || camera.position.x != 0, 90));
+        Assert.True(patterns.Count > 1);
         float z = Play.Find("GameCircle").transform.eulerAngles.z;
         Play.Do("wait 2");
         Assert.NotEqual(z, Play.Find("GameCircle").transform.eulerAngles.z);
