@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -191,9 +192,9 @@ public class GameTests
         Assert.Equal(3, TimeScript.GetInstance().DifficultyLevelInt());
         Play.Do("wait 1");
         SegmentPatternSetScript ring = Play.Find("GameCircle").GetComponent<SegmentPatternSetScript>();
-        System.Collections.Generic.HashSet<int> patterns = new System.Collections.Generic.HashSet<int>();
+        HashSet<int> patterns = new HashSet<int>();
         Transform camera = Camera.main.transform;
-        Assert.True(Play.Launch(() => patterns.Add(ring.currentPatternSelection) && false || camera.position.x != 0, 90));
+        Assert.True(Play.Launch(() => { patterns.Add(ring.currentPatternSelection); return camera.position.x != 0; }, 90));
         Assert.True(patterns.Count > 1);
         float z = Play.Find("GameCircle").transform.eulerAngles.z;
         Play.Do("wait 2");
