@@ -31,7 +31,6 @@ namespace UnityEngine
         public Collider2D collider { get; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
     }
 
     public class Mesh : Object
@@ -131,8 +130,7 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         public AnimationClip clip;
-        public bool isPlaying;
-        public bool Play() { isPlaying = clip != null; return isPlaying; }
+        public bool Play() => clip != null;
     }
 
     public class AudioClip : Object

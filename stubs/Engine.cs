@@ -175,9 +175,10 @@ namespace UnityEngine
         {
             string key = type.FullName + "." + name + "/" + arguments;
             if (methods.TryGetValue(key, out MethodInfo found)) return found;
-            for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (m.Name == name && m.GetParameters().Length == arguments) { found = m; t = typeof(Behaviour); break; }
+            // The most derived declaration wins, private ones included, as with Unity's messages.
+            for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                found = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+                    m => m.Name == name && m.GetParameters().Length == arguments);
             return methods[key] = found;
         }
 

@@ -39,7 +39,6 @@ namespace UnityEngine
         public Transform transform { get; }
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -73,8 +72,6 @@ namespace UnityEngine
             return c;
         }
 
-        public bool CompareTag(string value) => tag == value;
-
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Engine.LiveObjects().FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray();
     }
@@ -84,7 +81,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-        public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         internal virtual void OnCloned() { }
     }
@@ -145,8 +141,6 @@ namespace UnityEngine
 
         public Transform parent { get { return parentTransform; } set { SetParent(value); } }
         public Transform root => parentTransform == null ? this : parentTransform.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
         public void SetParent(Transform newParent, bool worldPositionStays)

@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float timeScale = 1;
         public static float time => (float)Engine.time;
         public static float deltaTime => Engine.FrameTime * timeScale;
-        public static int frameCount => Engine.frame;
     }
 
     public enum KeyCode { None, Escape }

@@ -28,7 +28,7 @@ public class GameTests
         Assert.True(Play.Shown("MenuCircle"));
         BackGroundLineManagerScript lines = Play.Find("BackgroundLinesManager").GetComponent<BackGroundLineManagerScript>();
         Assert.Equal(2, lines.selection);
-        Assert.Contains(Play.Find("TheLines").transform.GetChild(1).GetComponent<LineMeshScript>().points, p => p != Vector3.zero);
+        Assert.Contains(Play.Find("30 BackgroundLine").GetComponent<LineMeshScript>().points, p => p != Vector3.zero);
 
         Play.Do("key escape");
         Assert.True(Play.Shown("QuitGameWindow"));
