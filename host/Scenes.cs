@@ -144,6 +144,8 @@ public static class Scenes
         segmentBlocker.AddComponent<SegmentBlockerScript>().fadeClip = new AnimationClip { name = "SegmentBlockerFade", length = 1 };
 
         sound = AudioManager();
+        // Wakes before the start screen, whose backgrounds button reads what it finds.
+        GameObject unlocksManager = Obj("BackgroundUnlocksManager");
         GameObject startObjects = Obj("StartObjects");
         GameObject mainGameObjects = Obj("MainGameObjects", null, false);
         GameObject canvas = Obj("Canvas");
@@ -285,10 +287,7 @@ public static class Scenes
         MakeButton("HelpCloseButton", helpWindow, menu.SetControlWindowActive);
         menu.ControlTextWindow = helpWindow;
 
-        GameObject unlocksManager = Obj("BackgroundUnlocksManager");
-        unlocksManager.SetActive(false);
         unlocksManager.AddComponent<BackgroundUnlocksScript>().BackgroundLinesManager = linesManager;
-        unlocksManager.SetActive(true);
         Button backgrounds = MakeButton("BackgroundsButton", startObjects, menu.StartUnlockPatternsRoutine);
         BackgroundsButtonScript backgroundsLook = backgrounds.gameObject.AddComponent<BackgroundsButtonScript>();
         backgroundsLook.normalSprite = Blank("BackgroundsSprite");
