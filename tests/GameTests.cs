@@ -132,9 +132,7 @@ public class GameTests
     [Fact]
     public void BeatingTheLastLevelOpensTheGameCompleteWindow()
     {
-        Play.Start(("maxDifficultyLevel", 5), ("seenTutorial", 1));
-        Play.Do("wait 1.1");
-        Play.Find("TimeController").GetComponent<TimeScript>().impossibleToLose = true;
+        Play.StartCannotLose(("maxDifficultyLevel", 5), ("seenTutorial", 1));
         Play.Do("wait 4.4", "press DecreaseLevelButton", "wait 1.5", "press PlaySegment", "wait 1.5");
         Assert.True(Play.Launch(() => Play.Shown("LevelCompleteText"), 150));
         Play.Do("wait 2", "press HomeButton", "wait 7");
@@ -184,9 +182,7 @@ public class GameTests
     [Fact]
     public void PastFifteenAtLevelFourTheRoundSpinsPulsesAndWobbles()
     {
-        Play.Start(("maxDifficultyLevel", 3), ("seenTutorial", 1));
-        Play.Do("wait 1.1");
-        Play.Find("TimeController").GetComponent<TimeScript>().impossibleToLose = true;
+        Play.StartCannotLose(("maxDifficultyLevel", 3), ("seenTutorial", 1));
         Play.Do("wait 4.4", "press IncreaseLevelButton", "wait 1.5", "press IncreaseLevelButton", "wait 1.5",
             "press IncreaseLevelButton", "wait 1.5", "press PlaySegment", "wait 1.5");
         Assert.Equal(3, TimeScript.GetInstance().DifficultyLevelInt());

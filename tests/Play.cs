@@ -24,6 +24,14 @@ static class Play
         Scenes.Start();
     }
 
+    /// <summary>As Start, into the game scene with the scene's impossibleToLose on, so any ball scores.</summary>
+    public static void StartCannotLose(params (string key, int value)[] prefs)
+    {
+        Start(prefs);
+        Do("wait 1.1");
+        Find("TimeController").GetComponent<TimeScript>().impossibleToLose = true;
+    }
+
     public static string Do(params string[] commands)
     {
         StringWriter output = new StringWriter();

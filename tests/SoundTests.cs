@@ -26,9 +26,7 @@ public class SoundTests
     [Fact]
     public void LevelLayersStartTogetherAndTheirEventsFadeThemUp()
     {
-        Play.Start(("maxDifficultyLevel", 3), ("seenTutorial", 1));
-        Play.Do("wait 1.1");
-        Play.Find("TimeController").GetComponent<TimeScript>().impossibleToLose = true;
+        Play.StartCannotLose(("maxDifficultyLevel", 3), ("seenTutorial", 1));
         Play.Do("wait 4.4", "press IncreaseLevelButton", "wait 1.5", "press IncreaseLevelButton", "wait 1.5",
             "press IncreaseLevelButton", "wait 1.5", "press PlaySegment", "wait 3");
         Assert.Equal(3, TimeScript.GetInstance().DifficultyLevelInt());
@@ -68,10 +66,8 @@ public class SoundTests
     [Fact]
     public void EffectsPlayOnTheirEvents()
     {
-        Play.Start(("money", 200), ("maxDifficultyLevel", 1));
-        Play.Do("wait 1.1");
+        Play.StartCannotLose(("money", 200), ("maxDifficultyLevel", 1));
         Assert.Equal("StartGameEffects0", Playing("StartGameEffectsAudioPlayer"));
-        Play.Find("TimeController").GetComponent<TimeScript>().impossibleToLose = true;
         Play.Do("wait 4.4", "press IncreaseLevelButton");
         Assert.Equal("LevelSelectEffects1", Playing("LevelSelectEffectsAudioPlayer"));
         Assert.Equal("ButtonPressEffect", Playing("ButtonPressEffectsAudioPlayer"));
@@ -109,9 +105,7 @@ public class SoundTests
     [Fact]
     public void FillingABeatenLevelEmptiesTheSegmentsWithItsSound()
     {
-        Play.Start(("maxDifficultyLevel", 1), ("seenTutorial", 1));
-        Play.Do("wait 1.1");
-        Play.Find("TimeController").GetComponent<TimeScript>().impossibleToLose = true;
+        Play.StartCannotLose(("maxDifficultyLevel", 1), ("seenTutorial", 1));
         Play.Do("wait 4.4", "press PlaySegment", "wait 1.5");
         Assert.True(Play.Launch(() => Playing("SegmentsEmptyEffectAudioPlayer") != null, 120));
         Assert.False(Play.Shown("LevelCompleteText"));
