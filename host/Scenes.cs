@@ -520,7 +520,9 @@ public static class Scenes
         Label("UnlockPatternCostText", unlocks.UnlockNewBackgroundButton, "100 coins");
         unlocks.UnlockGlow = Ui("UnlockGlow", window, false);
         unlocks.UnlockGlow.AddComponent<Image>().sprite = Blank("UnlockGlowSprite");
-        MakeButton("UnlocksCloseButton", window, menu.SetUnlocksWindowActive);
+        // Closing also undoes the unlock animation: the ring back at the level, the level select shown, the fill emptied.
+        MakeButton("UnlocksCloseButton", window, menu.SetUnlocksWindowActive, () => menu.LevelSelectButton(0),
+            menu.GameCircle.GetComponent<SegmentPatternSetScript>().ResetSegmentsFill);
         return window;
     }
 

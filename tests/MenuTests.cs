@@ -66,8 +66,9 @@ public class MenuTests
     [Fact]
     public void UnlocksBrowseSpendAndSelectPatterns()
     {
-        Play.Start(("money", 250));
-        Play.Do("wait 5.5");
+        Play.Start(("money", 250), ("seenTutorial", 1), ("maxDifficultyLevel", 1));
+        Play.Do("wait 5.5", "press IncreaseLevelButton", "wait 1.5");
+        string ring = Play.Do("show").Split("circle")[1].Split("button")[0];
         Assert.Contains("button BackgroundsButton [BackgroundsCanUnlockSprite]", Play.Do("show"));
         Play.Do("press BackgroundsButton", "wait 2.5", "press NextPatternButton");
         Assert.Equal("wave", Play.Text("PatternSelectionText"));
@@ -88,8 +89,14 @@ public class MenuTests
         Play.Do("press UnlockPatternButton", "wait 1");
         Assert.Contains("UnlockPatternButton (can't be used)", Play.Do("show"));
         Assert.Contains("button BackgroundsButton [BackgroundsSprite]", Play.Do("show"));
-        Play.Do("press UnlocksCloseButton");
+        Play.Do("press UnlocksCloseButton", "wait 2");
         Assert.False(Play.Shown("UnlocksWindow"));
+        // Closing undoes the unlock animation, so the level select is back and the next round can be completed.
+        Assert.Equal(ring, Play.Do("show").Split("circle")[1].Split("button")[0]);
+        Assert.Equal("2", Play.Text("LevelDisplayText"));
+        Assert.True(Play.Shown("DecreaseLevelButton"));
+        Play.Do("press PlaySegment", "wait 1.5");
+        Assert.True(Play.Launch(() => Play.Shown("LevelCompleteText"), 120));
     }
 
     [Fact]
