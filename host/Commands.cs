@@ -144,6 +144,10 @@ public static class Commands
                 foreach (var value in mixer.MainMixer.values) output.WriteLine("mixer " + value.Key + ": " + Number(value.Value));
             if (g.GetComponent<BallScript>() != null)
                 output.WriteLine("ball: colour " + g.GetComponent<ColourScript>().GetColour() + ", at " + Pixel(g.transform.position));
+            if (g.GetComponent<GhostSegmentScript>() != null && g.GetComponent<SpriteRenderer>().color is Color c && c.a > 0)
+                output.WriteLine("ghost: colour (" + Number(c.r) + ", " + Number(c.g) + ", " + Number(c.b) + "), alpha " + Number(c.a) + ", at " + Pixel(g.transform.position));
+            if (g.GetComponent<LineRendererScript>() != null && g.GetComponent<MeshFilter>().sharedMesh is Mesh shrinking && shrinking.vertices.Length > 0)
+                output.WriteLine("shrinking ring: radius " + Number(g.GetComponent<SegmentMeshScript>().radius * (ToScreen(g.transform.position + Vector3.right) - ToScreen(g.transform.position)).magnitude));
             if (g.GetComponent<AudioSource>() is AudioSource source && source.isPlaying)
                 output.WriteLine("sound " + g.name + ": " + source.clip.name + ", volume " + Number(source.volume));
         }

@@ -595,9 +595,11 @@ public static class Scenes
 
     static GameObject GhostPrefab()
     {
+        // Active but clear, as the balls start active: each copy's ColourScript has started before its first use.
         GameObject ghost = Prefab("GhostSegment");
-        ghost.SetActive(false);
-        ghost.AddComponent<SpriteRenderer>().sprite = Blank("GhostSegmentSprite");
+        SpriteRenderer sprite = ghost.AddComponent<SpriteRenderer>();
+        sprite.sprite = Blank("GhostSegmentSprite");
+        sprite.color = new Color(1, 1, 1, 0);
         Colour(ghost, 0);
         GhostSegmentScript script = ghost.AddComponent<GhostSegmentScript>();
         script.fadeDuration = 0.5f;

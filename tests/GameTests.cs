@@ -63,7 +63,10 @@ public class GameTests
         Play.IntoRound();
         Assert.True(Play.Launch(() => Play.Text("ScoreText") == "score 1", 5));
         Assert.True(Play.Shown("NewHighScoreText"));
-        Assert.Contains(Engine.LiveObjects(), g => g.name == "GhostSegment(Clone)" && g.activeInHierarchy);
+        // The hit's ghost, on its pool slot's first use, is drawn opaque in its palette colour.
+        GameObject ghost = Engine.LiveObjects().Single(g => g.name == "GhostSegment(Clone)" && g.activeInHierarchy && g.GetComponent<SpriteRenderer>().color.a > 0);
+        ColourPaletteScript palette = ColourPaletteScript.GetInstance();
+        Assert.Equal(ghost.GetComponent<ColourScript>().GetColour() == 0 ? palette.colour0 : palette.colour1, ghost.GetComponent<SpriteRenderer>().color);
         Assert.Equal(1, PlayerPrefs.GetInt("PlayerScoreLevel0"));
         Play.Do("wait 1");
         int hit = Enumerable.Range(0, 12).OrderBy(Play.Fill).Last();
