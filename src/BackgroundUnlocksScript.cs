@@ -65,9 +65,8 @@ public class BackgroundUnlocksScript : MonoBehaviour {
             bool[] shorterUnlocks = new bool[howMany];
             for (i = 0; i < BackgroundLinesManager.GetComponent<BackGroundLineManagerScript>().backgroundPatterns.Length; i++) {
                 if (BackgroundLinesManager.GetComponent<BackGroundLineManagerScript>().backgroundPatterns[i] != null) {
-                    // Builds the shorter array from the patterns themselves rather than the saved
-                    // flags, counting only non-null entries.
-                    shorterUnlocks[j] = (bool)BackgroundLinesManager.GetComponent<BackGroundLineManagerScript>().backgroundPatterns[i];
+                    // Keeps the saved flag of each pattern that is still there, counting only non-null entries.
+                    shorterUnlocks[j] = Unlocks[i];
                     j++;
                 }
             }

@@ -36,7 +36,7 @@ public class SettingsWindowScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Subscribes to sign-in changes on every enable; the subscription is never removed here.
+	/// Subscribes to sign-in changes on every enable; OnDisable removes the subscription.
 	/// </summary>
 	void OnEnable()
 	{
@@ -80,6 +80,11 @@ public class SettingsWindowScript : MonoBehaviour {
 		MusicOnIndicator.isOn = musicOn;
 
 		SetSignInOutButton();
+	}
+
+	void OnDisable()
+	{
+		GooglePlayIntegrationScript.OnSignInOut -= SetSignInOutButton;
 	}
 
 	public static int CheckCurrentControlType () 

@@ -45,6 +45,9 @@ public class UnlocksWindowScript : MonoBehaviour {
         // Resumes from the pattern currently drawn, which may differ from the saved one.
         currentSelection = BackgroundLineManagerScriptRef.selection;
         SetPatternSelectionText(currentSelection);
+        // The drawn pattern is an unlocked one, so it can be selected.
+        SelectButton.GetComponent<Button>().interactable = true;
+        LockIcon.SetActive(false);
 
         if (BackgroundUnlocksScript.allBackgroundsUnlocked) {
             UnlockNewBackgroundButton.SetActive(false);
@@ -126,14 +129,14 @@ public class UnlocksWindowScript : MonoBehaviour {
                 UnlockNewBackgruondButtonBackground.SetActive(false);
             }
 
-            StartCoroutine(UnlockPatternRoutine(patternUnlockedNumber));
-
             //make sure the unlock button is still correctly interactible
             if (moneyToCheck < 100) {
                 UnlockNewBackgroundButton.GetComponent<Button>().interactable = false;
             } else {
                 UnlockNewBackgroundButton.GetComponent<Button>().interactable = true;
             }
+
+            StartCoroutine(UnlockPatternRoutine(patternUnlockedNumber));
         }
     }
 

@@ -45,8 +45,15 @@ public class MenuTests
 
         Play.Do("press CreditsButton");
         Assert.True(Play.Shown("CreditsText"));
-        Play.Do("press CreditsBackButton", "press SettingsCloseButton");
+        Play.Do("press CreditsBackButton", "press SignInOutButton", "press SettingsCloseButton");
         Assert.False(Play.Shown("SettingsWindow"));
+
+        // A window gone with its scene hears no later sign-in.
+        Text gone = Play.Find("SignInOutText").GetComponent<Text>();
+        Play.Start();
+        Play.Do("wait 1.1");
+        Assert.True(Social.localUser.authenticated);
+        Assert.Equal("sign in", gone.text);
     }
 
     [Fact]
@@ -103,8 +110,12 @@ public class MenuTests
     public void TheLastUnlockTakesTheUnlockButtonAway()
     {
         Play.Start(("money", 300));
-        Play.Do("wait 5.5", "press BackgroundsButton", "wait 2.5");
-        for (int i = 0; i < 3; i++) Play.Do("press UnlockPatternButton", "wait 1");
+        // Saved when there was a fifth pattern: the four still there keep their flags.
+        PlayerPrefsX.SetBoolArray("Unlocks", new[] { true, false, true, false, true });
+        Play.Do("wait 5.5");
+        Assert.Equal(new[] { true, false, true, false }, PlayerPrefsX.GetBoolArray("Unlocks"));
+        Play.Do("press BackgroundsButton", "wait 2.5");
+        for (int i = 0; i < 2; i++) Play.Do("press UnlockPatternButton", "wait 1");
         Assert.True(BackgroundUnlocksScript.allBackgroundsUnlocked);
         Assert.False(Play.Shown("UnlockPatternButton"));
         Assert.Equal(new[] { true, true, true, true }, PlayerPrefsX.GetBoolArray("Unlocks"));
