@@ -248,7 +248,7 @@ public class LineMeshScript : MonoBehaviour
             {
                 Vector3 nextPoint = points[i+1];
                 Vector3 previousPoint = points[i-1];
-                Vector3 vectorA = currentPoint - previousPoint;
+                Vector3 vectorA = (currentPoint - previousPoint).normalized;
                 Vector3 vectorB = (nextPoint - currentPoint).normalized;
                 Vector3 vectorC = (normalVector - currentPoint).normalized;
                 Vector3 vectorD = (vectorA + vectorB).normalized;

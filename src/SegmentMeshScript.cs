@@ -155,11 +155,11 @@ public class SegmentMeshScript : MonoBehaviour
         
         // The full rebuild runs only when the vertex count changes. Otherwise only the positions
         // are updated.
+        UpdateMeshVertices();
         if(lastArraySize != arraySize)
         {
             // Clear current mesh
             mesh.Clear();
-            UpdateMeshVertices();
             UpdateTriangles();
             UpdateMeshUVs();
 
@@ -173,7 +173,6 @@ public class SegmentMeshScript : MonoBehaviour
 
         else
         {
-            UpdateMeshVertices();
             mesh.vertices = vertices;
         }
 
@@ -222,8 +221,8 @@ public class SegmentMeshScript : MonoBehaviour
             {
                 vertices[i] = MyMathsScript.PolarToCart(radius + radiusDiff, theta, 0);
                 // The angle moves on only after the outer vertex, so each inner and outer pair
-                // shares one angle.
-                theta = theta + thetaDiff;
+                // shares one angle; the last pair stops at the arc's end.
+                theta = Mathf.Min(theta + thetaDiff, arcAngle/2);
             }
         }   
     }

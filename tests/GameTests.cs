@@ -28,7 +28,16 @@ public class GameTests
         Assert.True(Play.Shown("MenuCircle"));
         BackGroundLineManagerScript lines = Play.Find("BackgroundLinesManager").GetComponent<BackGroundLineManagerScript>();
         Assert.Equal(2, lines.selection);
-        Assert.Contains(Play.Find("30 BackgroundLine").GetComponent<LineMeshScript>().points, p => p != Vector3.zero);
+        LineMeshScript line = Play.Find("30 BackgroundLine").GetComponent<LineMeshScript>();
+        Assert.Contains(line.points, p => p != Vector3.zero);
+        // At each bend the strip's edge is as far from the stretch coming in as from the one going out.
+        Vector3[] edge = line.GetComponent<MeshFilter>().sharedMesh.vertices;
+        for (int i = 1; i < line.points.Length - 1; i++)
+        {
+            Vector3 offset = edge[2 * i] - line.points[i];
+            Vector3 comingIn = (line.points[i] - line.points[i - 1]).normalized, goingOut = (line.points[i + 1] - line.points[i]).normalized;
+            Assert.Equal((offset - Vector3.Dot(offset, comingIn) * comingIn).magnitude, (offset - Vector3.Dot(offset, goingOut) * goingOut).magnitude, 4);
+        }
 
         Play.Do("key escape");
         Assert.True(Play.Shown("QuitGameWindow"));
