@@ -86,6 +86,11 @@ public class BasicTransitionsScript : MonoBehaviour
 	{
 		StartEvent(false);
 
+		if(thisAnimation == null)
+		{
+			thisAnimation = gameObject.GetComponent<Animation>();
+		}
+
 		thisAnimation.clip = exitAnimation;
 		thisAnimation.Play();
 

@@ -41,6 +41,10 @@ public class ColourScript : MonoBehaviour
     public bool meshIsLine, mostlyStaticColours;
     public bool dontUseDefaultAlpha;
 
+    // The colour last given to ChangeColour, before any modifier blend; fades start from it so the
+    // blend is not applied twice.
+    Color givenColour;
+
 
     public float slowerUpdateDelay;
     public WaitForSeconds slowerUpdateRoutineDelay;
@@ -200,7 +204,7 @@ public class ColourScript : MonoBehaviour
 
     public void ChangeColour(Color col)
     {
-        
+        givenColour = col;
         if (hasSprite)
         {
             Color finalCol = col;
@@ -377,15 +381,15 @@ public class ColourScript : MonoBehaviour
 
 
 
-        Color baseColour = GetActualColour();
+        Color baseColour = givenColour;
         
         
         while (lerpinTime < 1)   //run until we reach the end of the lerp
         {
-            baseColour = GetActualColour();
+            baseColour = givenColour;
 
 
-            baseColour = GetActualColour();
+            baseColour = givenColour;
             // LerpAngle on an alpha from 0 to 1 behaves like a plain lerp, because the gap stays
             // far below 180.
             alpha = Mathf.LerpAngle(initialAlpha, finalAlpha, lerpinTime);
@@ -432,11 +436,11 @@ public class ColourScript : MonoBehaviour
                 finalAlpha = 1;
             }
 
-            Color baseColour = GetActualColour();
+            Color baseColour = givenColour;
 
             while (lerpinTime < 1)   //run until we reach the end of the lerp
             {
-                baseColour = GetActualColour();
+                baseColour = givenColour;
 
                 float alpha = Mathf.LerpAngle(initialAlpha, finalAlpha, lerpinTime);
                 baseColour.a = alpha;

@@ -28,12 +28,11 @@ public class CopyTransformScript : MonoBehaviour {
 	void Update () {
         if (isCopying)
         {
-            // Rotate adds the offset every frame, so rotation keeps accumulating while the source
-            // stays turned away from its start.
-            transform.Rotate(gameObjectToCopy.transform.rotation.eulerAngles - initialRotation);
-            // Scale becomes the difference from the start scale, so an unchanged source gives zero
-            // scale.
-            transform.localScale = gameObjectToCopy.transform.localScale - initialScale;
+            // The rotation is set to the source's turn from its start, not added to every frame.
+            transform.eulerAngles = gameObjectToCopy.transform.rotation.eulerAngles - initialRotation;
+            // Scale is one plus the change from the start scale, so an unchanged source gives scale
+            // one.
+            transform.localScale = gameObjectToCopy.transform.localScale - initialScale + Vector3.one;
             transform.position = gameObjectToCopy.transform.position - initialPosition;
         }
 	}
