@@ -139,7 +139,7 @@ public class GooglePlayIntegrationScript : MonoBehaviour {
 		UnityEngine.Social.localUser.Authenticate((bool success) => {
 			Debug.Log ("signed in success");
 			RefusedSignIn(false);
-			successful = true;
+			successful = success;
 			CheckPastEverything();
 			if(OnSignInOut != null){
 				OnSignInOut();
