@@ -139,7 +139,7 @@ public class SegmentPatternSetScript : MonoBehaviour {
 		segments[MyMathsScript.nthPlusMthInArray(12,positionPlusOne,invLoopVar)].GetComponent<SegmentScript>().ChangeBackingSegmentAlpha(.2f);
 		segments[MyMathsScript.nthPlusMthInArray(12,positionMinusOne,invLoopVar)].GetComponent<SegmentScript>().ChangeBackingSegmentAlpha(.2f);
 
-		segments[MyMathsScript.nthPlusMthInArray(12,l,6+difficultyLevel)].GetComponent<SegmentScript>().activeLevelSelection = true;
+		segments[MyMathsScript.nthPlusMthInArray(12,l,invLoopVar)].GetComponent<SegmentScript>().activeLevelSelection = true;
 		segments[MyMathsScript.nthPlusMthInArray(12,positionPlusOne,invLoopVar)].GetComponent<SegmentScript>().activeLevelSelection = true;
 		// Each level button takes its highlight colour from the neighbour segment it stands for.
 		decreaseLevelButton.GetComponent<ColourHighLightScript>().objectToMatchColour = segments[MyMathsScript.nthPlusMthInArray(12,positionPlusOne,invLoopVar)];

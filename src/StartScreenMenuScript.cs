@@ -483,8 +483,8 @@ public class StartScreenMenuScript : MonoBehaviour
     {
         int i = 0;
 
-        // The argument 1.5707964 is π/2, so the four segments are a quarter cycle apart.
-        float[] sinResults = SinusoidalChange(1.5707964f);
+        // π/2 puts the four segments a quarter cycle apart.
+        float[] sinResults = SinusoidalChange(Mathf.PI / 2);
 
         while (i < 4)
         {
