@@ -17,7 +17,7 @@ public class BackgroundLineRendererScript : MonoBehaviour {
 
     //Reference the line renderer objects controlled
     LineRenderer lineRend;
-    LineMeshScript MeshRenderer;
+    LineMeshScript lineMeshScript;
     
     float lastVertices;
     bool firstDraw;
@@ -27,7 +27,7 @@ public class BackgroundLineRendererScript : MonoBehaviour {
     // Use this for initialization
     void Start () {
         
-        MeshRenderer = GetComponent<LineMeshScript>();
+        lineMeshScript = GetComponent<LineMeshScript>();
 
         transform.name = angle.ToString() + " BackgroundLine";
     }
@@ -36,7 +36,7 @@ public class BackgroundLineRendererScript : MonoBehaviour {
     /// The line's own angle is added so every line draws the same pattern rotated into its slot.
     /// </summary>
     public void SetPosition(int vertices, int n, float baseRadius, float baseAngle, float z) {
-        MeshRenderer.points[n] = MyMathsScript.PolarToCart(baseRadius, baseAngle + angle, z);
+        lineMeshScript.points[n] = MyMathsScript.PolarToCart(baseRadius, baseAngle + angle, z);
     }
 
     //find the position of the circle at any given angle.  Needed to rotate around.

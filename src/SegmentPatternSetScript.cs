@@ -113,12 +113,12 @@ public class SegmentPatternSetScript : MonoBehaviour {
 	public void ActiveLevelIndicator(int difficultyLevel){
 		
 		int i = 0;
-		int l = TimeScript.GetInstance().DifficultyLevelInt();
+		int currentLevel = TimeScript.GetInstance().DifficultyLevelInt();
 		// Offsets the indicator by half the ring plus the level, placing it across from the
 		// current position.
-		int invLoopVar = 6+difficultyLevel;
-		int positionPlusOne = MyMathsScript.nthPlusMthInArray(12,l,1);
-		int positionMinusOne = MyMathsScript.nthPlusMthInArray(12,l,-1);
+		int indicatorOffset = 6+difficultyLevel;
+		int positionPlusOne = MyMathsScript.nthPlusMthInArray(12,currentLevel,1);
+		int positionMinusOne = MyMathsScript.nthPlusMthInArray(12,currentLevel,-1);
 		
 		while (i < 12){
 			if (segments[i].GetComponent<SegmentScript>().activeLevelSelection){
@@ -132,31 +132,31 @@ public class SegmentPatternSetScript : MonoBehaviour {
 		// The selected segment and both neighbours move out to radius 2.75 and their backing is
 		// dimmed.
 		float extention = 2.75f;
-		StartCoroutine(segments[MyMathsScript.nthPlusMthInArray(12,l,invLoopVar)].GetComponent<AllSegmentsScript>().RadialMovementTransition(extention));
-		StartCoroutine(segments[MyMathsScript.nthPlusMthInArray(12,positionPlusOne,invLoopVar)].GetComponent<AllSegmentsScript>().RadialMovementTransition(extention));
-		StartCoroutine(segments[MyMathsScript.nthPlusMthInArray(12,positionMinusOne,invLoopVar)].GetComponent<AllSegmentsScript>().RadialMovementTransition(extention));
-		segments[MyMathsScript.nthPlusMthInArray(12,l,invLoopVar)].GetComponent<SegmentScript>().ChangeBackingSegmentAlpha(.2f);
-		segments[MyMathsScript.nthPlusMthInArray(12,positionPlusOne,invLoopVar)].GetComponent<SegmentScript>().ChangeBackingSegmentAlpha(.2f);
-		segments[MyMathsScript.nthPlusMthInArray(12,positionMinusOne,invLoopVar)].GetComponent<SegmentScript>().ChangeBackingSegmentAlpha(.2f);
+		StartCoroutine(segments[MyMathsScript.nthPlusMthInArray(12,currentLevel,indicatorOffset)].GetComponent<AllSegmentsScript>().RadialMovementTransition(extention));
+		StartCoroutine(segments[MyMathsScript.nthPlusMthInArray(12,positionPlusOne,indicatorOffset)].GetComponent<AllSegmentsScript>().RadialMovementTransition(extention));
+		StartCoroutine(segments[MyMathsScript.nthPlusMthInArray(12,positionMinusOne,indicatorOffset)].GetComponent<AllSegmentsScript>().RadialMovementTransition(extention));
+		segments[MyMathsScript.nthPlusMthInArray(12,currentLevel,indicatorOffset)].GetComponent<SegmentScript>().ChangeBackingSegmentAlpha(.2f);
+		segments[MyMathsScript.nthPlusMthInArray(12,positionPlusOne,indicatorOffset)].GetComponent<SegmentScript>().ChangeBackingSegmentAlpha(.2f);
+		segments[MyMathsScript.nthPlusMthInArray(12,positionMinusOne,indicatorOffset)].GetComponent<SegmentScript>().ChangeBackingSegmentAlpha(.2f);
 
-		segments[MyMathsScript.nthPlusMthInArray(12,l,invLoopVar)].GetComponent<SegmentScript>().activeLevelSelection = true;
-		segments[MyMathsScript.nthPlusMthInArray(12,positionPlusOne,invLoopVar)].GetComponent<SegmentScript>().activeLevelSelection = true;
+		segments[MyMathsScript.nthPlusMthInArray(12,currentLevel,indicatorOffset)].GetComponent<SegmentScript>().activeLevelSelection = true;
+		segments[MyMathsScript.nthPlusMthInArray(12,positionPlusOne,indicatorOffset)].GetComponent<SegmentScript>().activeLevelSelection = true;
 		// Each level button takes its highlight colour from the neighbour segment it stands for.
-		decreaseLevelButton.GetComponent<ColourHighLightScript>().objectToMatchColour = segments[MyMathsScript.nthPlusMthInArray(12,positionPlusOne,invLoopVar)];
-		segments[MyMathsScript.nthPlusMthInArray(12,positionMinusOne,invLoopVar)].GetComponent<SegmentScript>().activeLevelSelection = true;
-		increaseLevelButton.GetComponent<ColourHighLightScript>().objectToMatchColour = segments[MyMathsScript.nthPlusMthInArray(12,positionMinusOne,invLoopVar)];
+		decreaseLevelButton.GetComponent<ColourHighLightScript>().objectToMatchColour = segments[MyMathsScript.nthPlusMthInArray(12,positionPlusOne,indicatorOffset)];
+		segments[MyMathsScript.nthPlusMthInArray(12,positionMinusOne,indicatorOffset)].GetComponent<SegmentScript>().activeLevelSelection = true;
+		increaseLevelButton.GetComponent<ColourHighLightScript>().objectToMatchColour = segments[MyMathsScript.nthPlusMthInArray(12,positionMinusOne,indicatorOffset)];
 	}
 
 	public void PatternUnlockIndicator(int difficultyLevel){
-		int interconPosition = TimeScript.GetInstance().DifficultyLevelInt();
-		int loopVariable = 6 +difficultyLevel;
-		StartCoroutine(segments[MyMathsScript.nthPlusMthInArray(12,interconPosition,loopVariable)].GetComponent<AllSegmentsScript>().RadialMovementTransition(4.0f));
+		int currentLevel = TimeScript.GetInstance().DifficultyLevelInt();
+		int indicatorOffset = 6 +difficultyLevel;
+		StartCoroutine(segments[MyMathsScript.nthPlusMthInArray(12,currentLevel,indicatorOffset)].GetComponent<AllSegmentsScript>().RadialMovementTransition(4.0f));
 	}
 
 	public void ActiveLevelIndicatorOriginal(){
 		
 		int i = 0;
-		int l = TimeScript.GetInstance().DifficultyLevelInt();
+		int currentLevel = TimeScript.GetInstance().DifficultyLevelInt();
 		
 		while (i < 12){
 			if (segments[i].GetComponent<SegmentScript>().activeLevelSelection){
@@ -166,9 +166,9 @@ public class SegmentPatternSetScript : MonoBehaviour {
 			i++;
 		}
 		
-		StartCoroutine(segments[MyMathsScript.nthPlusMthInArray(12,l,6)].GetComponent<AllSegmentsScript>().RadialMovementTransition(2.2f));
+		StartCoroutine(segments[MyMathsScript.nthPlusMthInArray(12,currentLevel,6)].GetComponent<AllSegmentsScript>().RadialMovementTransition(2.2f));
 		
-		segments[MyMathsScript.nthPlusMthInArray(12,l,6)].GetComponent<SegmentScript>().activeLevelSelection = true;
+		segments[MyMathsScript.nthPlusMthInArray(12,currentLevel,6)].GetComponent<SegmentScript>().activeLevelSelection = true;
 	}
 
 	void UpdateColours(int patternSelect){
