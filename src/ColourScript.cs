@@ -387,9 +387,6 @@ public class ColourScript : MonoBehaviour
         while (lerpinTime < 1)   //run until we reach the end of the lerp
         {
             baseColour = givenColour;
-
-
-            baseColour = givenColour;
             // LerpAngle on an alpha from 0 to 1 behaves like a plain lerp, because the gap stays
             // far below 180.
             alpha = Mathf.LerpAngle(initialAlpha, finalAlpha, lerpinTime);

@@ -178,8 +178,6 @@ public class SegmentPatternSetScript : MonoBehaviour {
 		noOfColours = patternScriptRef.noOfColours;
 		
 		while(i < 12){
-			columnData[i] = columnData[i];
-			
 			// Positive values give colour 0, negative give 1, and exact zero gives 2.
 			if (columnData[i] > 0){
 				coloursInt[i] = 0;
